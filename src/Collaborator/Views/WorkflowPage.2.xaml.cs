@@ -9,6 +9,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Data;
 using Microsoft.UI.Xaml.Media;
 using WinRT.Interop;
+using Uno.UI.Helpers;
 
 namespace StoryCADLib.Collaborator.Views
 {
@@ -23,7 +24,7 @@ namespace StoryCADLib.Collaborator.Views
         /// </summary>
         private DataTemplate CreateUpdateItemTemplate()
         {
-            return new DataTemplate(BuildUpdateItem);
+            return MarkupHelper.CreateDataTemplate(this, (_, _) => BuildUpdateItem());
         }
 
         /// <summary>
@@ -34,7 +35,7 @@ namespace StoryCADLib.Collaborator.Views
             // Bottom alignment lets a short list sit against the bottom edge, and
             // KeepLastItemInView holds the newest proposal in view as entries are added rather
             // than keeping the scroll offset fixed.
-            return new ItemsPanelTemplate(() => new ItemsStackPanel
+            return MarkupHelper.CreateItemsPanelTemplate(null, (_, _) => new ItemsStackPanel
             {
                 VerticalAlignment = VerticalAlignment.Bottom,
                 ItemsUpdatingScrollMode = ItemsUpdatingScrollMode.KeepLastItemInView

@@ -3,6 +3,7 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Automation;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Data;
+using Uno.UI.Helpers;
 
 namespace StoryCADLib.Collaborator.Views
 {
@@ -13,7 +14,7 @@ namespace StoryCADLib.Collaborator.Views
         {
             // The factory runs once per realized item, so every message gets its own element tree
             // and no controls are shared between items.
-            return new DataTemplate(BuildChatMessage);
+            return MarkupHelper.CreateDataTemplate(null, (_, _) => BuildChatMessage());
         }
 
         private static UIElement BuildChatMessage()

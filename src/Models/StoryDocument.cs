@@ -1,0 +1,6 @@
+namespace StoryCADLib.Models;
+
+public class StoryDocument(StoryModel model)
+{
+    public StoryModel Model { get; } = model;
+}

@@ -1,0 +1,6 @@
+namespace StoryCADLib.Services.Logging;
+
+public interface ILogService
+{
+    void Log(LogLevel level, string message);
+}

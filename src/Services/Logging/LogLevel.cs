@@ -1,0 +1,7 @@
+namespace StoryCADLib.Services.Logging;
+
+public enum LogLevel
+{
+    Info,
+    Warn
+}

@@ -1,0 +1,8 @@
+namespace StoryCADLib.Services.Store;
+
+public enum StorePurchaseOutcome
+{
+    Succeeded,
+    NotPurchased,
+    Failed
+}
