@@ -70,6 +70,8 @@ public class App(string firstPage) : Application
         Grid root = new() { ColumnDefinitions = { new() { Width = GridLength.Auto }, new() }, Children = { pageList, _host } };
         MainWindow = new Window { Title = "StoryCADLib example", Content = root };
         MainWindow.SetWindowIcon();
+        // Room for the widest dialog (the narrative tool) with its message line.
+        MainWindow.AppWindow.Resize(new Windows.Graphics.SizeInt32(1260, 880));
         MainWindow.Activate();
         Dispatcher = DispatcherQueue.GetForCurrentThread();
         root.Loaded += (_, _) =>

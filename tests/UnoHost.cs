@@ -1,5 +1,10 @@
+using CommunityToolkit.Mvvm.DependencyInjection;
 using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Automation;
+using Microsoft.UI.Xaml.Automation.Peers;
+using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
+using StoryCADLib.Models;
 using StoryCADLib.Example;
 using Uno.UI.Hosting;
 
@@ -52,6 +57,16 @@ public sealed class UnoHost : IDisposable
         return page;
     }
 
+    /// <summary>
+    /// Opens a fresh copy of the example's story.
+    /// </summary>
+    public static StoryModel NewStory()
+    {
+        StoryModel story = App.SampleStory();
+        Ioc.Default.GetRequiredService<AppState>().CurrentDocument = new StoryDocument(story);
+        return story;
+    }
+
     public void Dispose()
     {
         App.Dispatcher.TryEnqueue(() => Application.Current.Exit());
@@ -77,6 +92,11 @@ public static class Tree
         return found;
     }
 
-    public static List<string> Texts(this DependencyObject root) =>
-        root.Find<Microsoft.UI.Xaml.Controls.TextBlock>().Select(text => text.Text).ToList();
+    public static List<string> Texts(this DependencyObject root) => root.Find<TextBlock>().Select(text => text.Text).ToList();
+
+    /// <summary>
+    /// Clicks the button with this automation id, as a user's click does.
+    /// </summary>
+    public static void Click(this DependencyObject root, string automationId) =>
+        new ButtonAutomationPeer(root.Find<Button>().Single(button => AutomationProperties.GetAutomationId(button) == automationId)).Invoke();
 }

@@ -25,7 +25,9 @@ public partial class ShellViewModel
         int to = from + by;
         if (to >= 0 && to < siblings.Count)
         {
-            siblings.Move(from, to);
+            // Removed and inserted rather than moved: the tree view does not follow a Move.
+            siblings.RemoveAt(from);
+            siblings.Insert(to, node);
         }
     }
 }
