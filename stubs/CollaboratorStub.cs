@@ -1,6 +1,6 @@
 // Stand-in for the AI collaborator service, which can't be had here and is not rebuilt. Its
-// answer is computed from the message and the element: each line "Field: value" whose field is
-// one of the element's text fields proposes that value.
+// answer is computed from the message and the element: each part "Field: value" (parts are
+// separated by ";" or new lines) whose field is one of the element's text fields proposes that value.
 using System.Reflection;
 using StoryCADLib.Collaborator;
 using StoryCADLib.Collaborator.ViewModels;
@@ -14,7 +14,7 @@ public class CollaboratorStub : ICollaborator
     {
         List<string> steps = [$"Read {message.Split(' ', '\n').Count(word => word.Length > 0)} words about {element.Name}"];
         List<ProposedUpdate> updates = [];
-        foreach (string[] line in message.Split('\n').Select(line => line.Split(':', 2)).Where(parts => parts.Length == 2))
+        foreach (string[] line in message.Split(';', '\n').Select(part => part.Split(':', 2)).Where(parts => parts.Length == 2))
         {
             PropertyInfo field = typeof(StoryElement).GetProperty(line[0].Trim(), BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance);
             if (field?.PropertyType != typeof(string) || !field.CanWrite) { continue; }
@@ -25,7 +25,7 @@ public class CollaboratorStub : ICollaborator
             steps.Add($"Proposed a {field.Name} of {value.Length} characters");
         }
         string text = updates.Count == 0
-            ? $"Tell me more about {element.Name}; a line such as \"Description: ...\" proposes that field."
+            ? $"Tell me more about {element.Name}; a part such as \"Description: ...; Notes: ...\" proposes those fields."
             : $"I propose {updates.Count} update(s) to {element.Name}. Review them on the right.";
         return Task.FromResult(new CollaboratorReply(text, steps, updates));
     }

@@ -2,7 +2,9 @@ using CommunityToolkit.Mvvm.DependencyInjection;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Automation;
 using Microsoft.UI.Xaml.Automation.Peers;
+using Microsoft.UI.Xaml.Automation.Provider;
 using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Media;
 using StoryCADLib.Models;
 using StoryCADLib.Example;
@@ -98,5 +100,8 @@ public static class Tree
     /// Clicks the button with this automation id, as a user's click does.
     /// </summary>
     public static void Click(this DependencyObject root, string automationId) =>
-        new ButtonAutomationPeer(root.Find<Button>().Single(button => AutomationProperties.GetAutomationId(button) == automationId)).Invoke();
+        ((IInvokeProvider)FrameworkElementAutomationPeer.CreatePeerForElement(root.ById<ButtonBase>(automationId))).Invoke();
+
+    public static T ById<T>(this DependencyObject root, string automationId) where T : UIElement =>
+        root.Find<T>().Single(element => AutomationProperties.GetAutomationId(element) == automationId);
 }

@@ -44,7 +44,7 @@ public sealed partial class WorkflowPage : Page
         ConfigurePendingUpdatesHeader(header);
         var reviewBorder = new Border { BorderThickness = new Thickness(1), CornerRadius = new CornerRadius(4) };
         ConfigureReviewBorder(reviewBorder);
-        var list = new ItemsControl { ItemTemplate = CreateUpdateItemTemplate(), ItemsPanel = CreateUpdatesPanelTemplate() };
+        var list = new ListView { SelectionMode = ListViewSelectionMode.None, ItemTemplate = CreateUpdateItemTemplate(), ItemsPanel = CreateUpdatesPanelTemplate() };
         ConfigurePendingUpdatesList(list);
         var pendingBorder = new Border { Padding = new Thickness(8), Child = new ScrollViewer { Content = list } };
         ConfigurePendingUpdatesBorder(pendingBorder);
@@ -90,7 +90,7 @@ public sealed partial class WorkflowPage : Page
         right.RowDefinitions[1].Height = new GridLength(1, GridUnitType.Star);
         Grid.SetColumn(right, 1);
 
-        var root = NewGrid(1, left, right);
+        var root = NewGrid(0, left, right);
         root.Padding = new Thickness(16);
         root.ColumnSpacing = 16;
         root.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) });
