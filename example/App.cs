@@ -63,9 +63,8 @@ public class App(string firstPage) : Application
         Ioc.Default.GetRequiredService<PreferenceService>().Model = await new PreferencesIo().ReadPreferences();
         Ioc.Default.GetRequiredService<AppState>().CurrentDocument = new StoryDocument(SampleStory());
 
-        ListView pageList = new() { ItemsSource = PageNames, Width = 200 };
+        ListView pageList = new() { ItemsSource = PageNames, Width = 200, IsItemClickEnabled = true };
         pageList.ItemClick += (_, e) => _ = Open((string)e.ClickedItem);
-        pageList.IsItemClickEnabled = true;
         Grid.SetColumn(_host, 1);
         Grid root = new() { ColumnDefinitions = { new() { Width = GridLength.Auto }, new() }, Children = { pageList, _host } };
         MainWindow = new Window { Title = "StoryCADLib example", Content = root };

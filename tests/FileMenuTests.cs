@@ -104,7 +104,7 @@ public class FileMenuTests
     public Task HelpPage_DontShowAgainIsWrittenToThePreferences() => UnoHost.Run(async () =>
     {
         HelpPage page = await UnoHost.Show(new HelpPage());
-        Assert.Equal(page.ViewModel.TutorialUri, page.Find<HyperlinkButton>()[3].NavigateUri);
+        Assert.Equal(page.ViewModel.TutorialUri, page.ById<HyperlinkButton>("HelpTutorialButton").NavigateUri);
         ToggleButtonAutomationPeer box = new(page.Find<CheckBox>().Single());
         box.Toggle();
         Assert.False((await WrittenPreferences(written => !written.ShowStartupDialog)).ShowStartupDialog);

@@ -62,7 +62,7 @@ public class StoryTests
         Assert.Equal("The wreck is already in the narrator view.", Tool.Message);
         page.Click("NarrativeDeleteButton");
         Assert.Equal("Select a node in the narrator view to delete.", Tool.Message);
-        Assert.Equal(11, story.ExplorerView[0].Children.Count + 1);
+        Assert.Equal(10, story.ExplorerView[0].Children.Count);
         Assert.Equal(["Storm warning", "The wreck"], Narrated(story));
         Assert.Contains(Tool.Message, page.Texts());
     });
