@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.DependencyInjection;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Automation.Peers;
+using Microsoft.UI.Xaml.Automation.Provider;
 using Microsoft.UI.Xaml.Controls;
 using StoryCADLib.DAL;
 using StoryCADLib.Models;
@@ -39,17 +40,21 @@ public class FileMenuTests
         File.WriteAllText(recent, "");
         string backups = Path.Combine(folder, "backups");
         Directory.CreateDirectory(backups);
-        foreach (string name in new[] { "Lighthouse as of 2026-12-01 14(h) 05.zip", "Harbor as of 2026-11-20 22(h) 15.zip", "Plain.zip", "Lighthouse as of 2026-12-03 09(h) 30.zip" })
+        // Plain.zip carries no time in its name and the last one a malformed time: both are listed by their write time.
+        string[] names = ["Lighthouse as of 2026-12-01 14(h) 05.zip", "Harbor as of 2026-11-20 22(h) 15.zip", "Plain.zip", "Lighthouse as of 2026-12-03 09(h) 30.zip", "Harbor as of 2026-13-01 25(h) 05.zip"];
+        foreach (string name in names)
         {
             File.WriteAllText(Path.Combine(backups, name), "");
         }
         File.SetLastWriteTime(Path.Combine(backups, "Plain.zip"), new DateTime(2026, 11, 25, 8, 0, 0));
+        File.SetLastWriteTime(Path.Combine(backups, names[4]), new DateTime(2026, 11, 28, 10, 0, 0));
 
         FileOpenMenuPage page = await ShowMenu(backups, recent, Path.Combine(folder, "Gone.stbx"));
         Assert.Equal(("Recent Stories", Visibility.Visible, Visibility.Collapsed), (Menu.TitleText, Menu.RecentsTabContentVisibility, Menu.BackupTabContentVisibility));
         Assert.Equal(["Lighthouse", $"Last edited: {File.GetLastWriteTime(recent)}"], Menu.RecentsUI.Single().Texts());
         Assert.Equal(
-            [$"Lighthouse at {new DateTime(2026, 12, 3, 9, 30, 0)}", $"Lighthouse at {new DateTime(2026, 12, 1, 14, 5, 0)}", $"Plain at {new DateTime(2026, 11, 25, 8, 0, 0)}", $"Harbor at {new DateTime(2026, 11, 20, 22, 15, 0)}"],
+            [$"Lighthouse at {new DateTime(2026, 12, 3, 9, 30, 0)}", $"Lighthouse at {new DateTime(2026, 12, 1, 14, 5, 0)}", $"Harbor at {new DateTime(2026, 11, 28, 10, 0, 0)}",
+                $"Plain at {new DateTime(2026, 11, 25, 8, 0, 0)}", $"Harbor at {new DateTime(2026, 11, 20, 22, 15, 0)}"],
             Menu.BackupUI.Select(row => row.Texts().Single()));
 
         page.Find<CheckBox>().Single().IsChecked = false;
@@ -59,15 +64,18 @@ public class FileMenuTests
     [Fact]
     public Task FileOpenMenu_EachTabShowsItsOwnContentAndOpenFileKeepsTheTab() => UnoHost.Run(async () =>
     {
-        await ShowMenu(string.Empty);
-        Menu.CurrentTab = new NavigationViewItem { Tag = "Sample" };
+        FileOpenMenuPage page = await ShowMenu(string.Empty);
+        // As a user's click on the pane's item does; the view's SelectedItem binding hands it to the menu.
+        void Select(string automationId) =>
+            ((ISelectionItemProvider)FrameworkElementAutomationPeer.CreatePeerForElement(page.ById<NavigationViewItem>(automationId))).Select();
+        Select("SampleOutlinesNavItem");
         Assert.Equal(("Sample Stories", true), (Menu.TitleText, Menu.ShowWarning));
         Assert.Equal([Visibility.Collapsed, Visibility.Visible, Visibility.Collapsed, Visibility.Collapsed],
             [Menu.RecentsTabContentVisibility, Menu.SamplesTabContentVisibility, Menu.NewTabContentVisibility, Menu.BackupTabContentVisibility]);
-        Menu.CurrentTab = new NavigationViewItem { Tag = "New" };
+        Select("CreateNewOutlineNavItem");
         Assert.Equal(("Create a New Story", false, Visibility.Visible), (Menu.TitleText, Menu.ShowWarning, Menu.NewTabContentVisibility));
         // No file picker can open here (no desktop portal), so nothing changes.
-        Menu.CurrentTab = new NavigationViewItem { Tag = "OpenFile" };
+        Select("OpenFromFileNavItem");
         Assert.Equal(("New", Visibility.Visible), (Menu.CurrentTab.Tag, Menu.NewTabContentVisibility));
     });
 
@@ -81,14 +89,6 @@ public class FileMenuTests
         Assert.Empty(Menu.BackupUI);
         Assert.True(Directory.Exists(missing));
     });
-
-    [Fact]
-    public void ParseBackupTimestamp_ReadsTheNamesTimeOrGivesNull()
-    {
-        Assert.Equal(new DateTime(2026, 12, 1, 14, 5, 0), FileOpenVM.ParseBackupTimestamp("/b/Story as of 2026-12-01 14(h) 05.zip"));
-        Assert.Null(FileOpenVM.ParseBackupTimestamp("/b/Story.zip"));
-        Assert.Null(FileOpenVM.ParseBackupTimestamp("/b/Story as of 2026-13-01 25(h) 05.zip"));
-    }
 
     [Fact]
     public async Task ReadPreferences_GivesTheDefaultsWithoutAReadableFile()

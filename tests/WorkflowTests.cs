@@ -46,8 +46,17 @@ public class WorkflowTests
         Assert.Empty(page.ViewModel.PendingUpdateItems);
 
         page.Click("SaveInterviewButton");
+        Assert.False(page.ById<Button>("SaveInterviewButton").IsEnabled);
         Assert.StartsWith("You: Description: A keeper", mara.Notes);
         Assert.Contains("Collaborator: I propose 2 update(s)", mara.Notes);
+
+        // A second save keeps only the new exchange: each message once.
+        Send(page, "Notes: She keeps a logbook of every ship that passes");
+        await Task.Delay(100);
+        page.Click("SaveInterviewButton");
+        string[] lines = mara.Notes.Split(Environment.NewLine);
+        Assert.Equal(4, lines.Length);
+        Assert.Equal(("You: Notes: She keeps a logbook of every ship that passes", "Collaborator: I propose 1 update(s) to Mara. Review them on the right."), (lines[2], lines[3]));
     });
 
     [Fact]

@@ -16,6 +16,8 @@ public partial class WorkflowViewModel : ObservableObject
     // Fields accepted in this session; Accept Remaining may overwrite these but not the writer's own text.
     private readonly HashSet<string> _sessionFields = [];
     private int _reviewTotal;
+    // Messages already kept in the notes, so a later save adds only the rest.
+    private int _savedMessages;
 
     public WorkflowViewModel() => PendingUpdateItems.CollectionChanged += (_, _) => RefreshReview();
 
@@ -136,13 +138,16 @@ public partial class WorkflowViewModel : ObservableObject
     }
 
     /// <summary>
-    /// Keeps the conversation's messages in the element's notes.
+    /// Keeps the conversation's messages that no earlier save kept in the element's notes.
     /// </summary>
     [RelayCommand]
     private void SaveInterview()
     {
-        string transcript = string.Join(Environment.NewLine, ConversationList.OfType<ChatMessage>().Select(m => $"{m.Sender}: {m.Text}"));
+        List<ChatMessage> unsaved = ConversationList.OfType<ChatMessage>().Skip(_savedMessages).ToList();
+        _savedMessages += unsaved.Count;
+        string transcript = string.Join(Environment.NewLine, unsaved.Select(m => $"{m.Sender}: {m.Text}"));
         Element.Notes = string.IsNullOrEmpty(Element.Notes) ? transcript : Element.Notes + Environment.NewLine + transcript;
+        CanPressSave = false;
     }
 
     private string FieldValue(string key) => (string)typeof(StoryElement).GetProperty(key)!.GetValue(Element);
