@@ -41,7 +41,7 @@ public class FileMenuTests
         string backups = Path.Combine(folder, "backups");
         Directory.CreateDirectory(backups);
         // Plain.zip carries no time in its name and the last one a malformed time: both are listed by their write time.
-        string[] names = ["Lighthouse as of 2026-12-01 14(h) 05.zip", "Harbor as of 2026-11-20 22(h) 15.zip", "Plain.zip", "Lighthouse as of 2026-12-03 09(h) 30.zip", "Harbor as of 2026-13-01 25(h) 05.zip"];
+        string[] names = ["Lighthouse as of 2026-12-01 14(h) 05.zip", "Harbor as of 2026-11-20 22(h) 15.zip", "Plain.zip", "Lighthouse as of 2026-12-03 09(h) 30.zip", "Harbor as of 2026-13-01 25(h) 05.zip", "Dr. Jekyll as of 2026-11-30 12(h) 00.zip"];
         foreach (string name in names)
         {
             File.WriteAllText(Path.Combine(backups, name), "");
@@ -53,7 +53,8 @@ public class FileMenuTests
         Assert.Equal(("Recent Stories", Visibility.Visible, Visibility.Collapsed), (Menu.TitleText, Menu.RecentsTabContentVisibility, Menu.BackupTabContentVisibility));
         Assert.Equal(["Lighthouse", $"Last edited: {File.GetLastWriteTime(recent)}"], Menu.RecentsUI.Single().Texts());
         Assert.Equal(
-            [$"Lighthouse at {new DateTime(2026, 12, 3, 9, 30, 0)}", $"Lighthouse at {new DateTime(2026, 12, 1, 14, 5, 0)}", $"Harbor at {new DateTime(2026, 11, 28, 10, 0, 0)}",
+            [$"Lighthouse at {new DateTime(2026, 12, 3, 9, 30, 0)}", $"Lighthouse at {new DateTime(2026, 12, 1, 14, 5, 0)}", $"Dr. Jekyll at {new DateTime(2026, 11, 30, 12, 0, 0)}",
+                $"Harbor at {new DateTime(2026, 11, 28, 10, 0, 0)}",
                 $"Plain at {new DateTime(2026, 11, 25, 8, 0, 0)}", $"Harbor at {new DateTime(2026, 11, 20, 22, 15, 0)}"],
             Menu.BackupUI.Select(row => row.Texts().Single()));
 

@@ -1,11 +1,15 @@
 using System.Reflection;
+using CommunityToolkit.Mvvm.DependencyInjection;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Automation;
 using Microsoft.UI.Xaml.Automation.Peers;
 using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Media;
 using StoryCADLib.Collaborator.ViewModels;
 using StoryCADLib.Collaborator.Views;
+using StoryCADLib.Example;
 using StoryCADLib.Models;
+using StoryCADLib.ViewModels;
 
 namespace StoryCADLib.Tests;
 
@@ -62,7 +66,8 @@ public class WorkflowTests
     [Fact]
     public Task Workflow_ReviewStepsThroughTheProposalsOneAtATime() => UnoHost.Run(async () =>
     {
-        WorkflowPage page = await ShowWorkflow(new StoryElement("Storm warning", StoryItemType.Scene));
+        StoryElement storm = new("Storm warning", StoryItemType.Scene);
+        WorkflowPage page = await ShowWorkflow(storm);
         Send(page, "Description: Rain; Notes: The bell rings three times before dawn");
         await Task.Delay(100);
         WorkflowViewModel review = page.ViewModel;
@@ -70,8 +75,32 @@ public class WorkflowTests
             review.CurrentReviewExisting, review.CurrentReviewValue, review.ReviewProgress, review.CurrentReviewCraftVisibility));
         page.Click("WorkflowSkipButton");
         Assert.Equal(("Notes", "2 of 2", Visibility.Collapsed), (review.CurrentReviewDisplayName, review.ReviewProgress, review.CurrentReviewCraftVisibility));
+        // The saved interview is now the Notes that accepting would replace.
+        page.Click("SaveInterviewButton");
+        Assert.Contains(storm.Notes, page.Texts());
         page.Click("WorkflowAcceptButton");
         Assert.Equal((false, Visibility.Collapsed), (review.IsInReviewMode, review.ReviewModeVisibility));
+    });
+
+    [Fact]
+    public Task Workflow_OpensOnlyOnTheElementChosenInItsPicker() => UnoHost.Run(async () =>
+    {
+        // As an earlier picker dialog leaves the shared view model.
+        Ioc.Default.GetRequiredService<ElementPickerVM>().SelectedElement = UnoHost.NewStory().StoryElements[3];
+        ContentControl host = (ContentControl)typeof(App).GetField("_host", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(Application.Current)!;
+        host.Content = null;
+        Task open = (Task)typeof(App).GetMethod("Open", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(Application.Current, ["Workflow"])!;
+        Button ok = null;
+        for (int wait = 0; wait < 100 && ok is null; wait++)
+        {
+            await Task.Delay(40);
+            ok = VisualTreeHelper.GetOpenPopupsForXamlRoot(App.MainWindow.Content.XamlRoot).SelectMany(popup => popup.Child.Find<Button>())
+                .FirstOrDefault(button => button.Name == "PrimaryButton");
+        }
+        // OK with nothing chosen.
+        new ButtonAutomationPeer(ok).Invoke();
+        await open;
+        Assert.Null(host.Content);
     });
 
     [Fact]

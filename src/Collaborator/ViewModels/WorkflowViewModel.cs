@@ -147,6 +147,8 @@ public partial class WorkflowViewModel : ObservableObject
         _savedMessages += unsaved.Count;
         string transcript = string.Join(Environment.NewLine, unsaved.Select(m => $"{m.Sender}: {m.Text}"));
         Element.Notes = string.IsNullOrEmpty(Element.Notes) ? transcript : Element.Notes + Environment.NewLine + transcript;
+        // A Notes update under review would now replace the transcript: show it as the existing text.
+        OnPropertyChanged(nameof(CurrentReviewExisting));
         CanPressSave = false;
     }
 

@@ -139,7 +139,7 @@ public sealed partial class FileOpenMenuPage : Page
 
             TextBlock filenameText = new()
             {
-                Text = $"{Path.GetFileNameWithoutExtension(backup.Split(" as of ")[0])} at {displayTime}",
+                Text = $"{Path.GetFileNameWithoutExtension(backup).Split(" as of ")[0]} at {displayTime}",
                 FontSize = 16d,
                 TextWrapping = TextWrapping.Wrap,
                 TextTrimming = TextTrimming.CharacterEllipsis,
