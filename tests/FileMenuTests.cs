@@ -40,7 +40,8 @@ public class FileMenuTests
         File.WriteAllText(recent, "");
         string backups = Path.Combine(folder, "backups");
         Directory.CreateDirectory(backups);
-        // Plain.zip carries no time in its name and the last one a malformed time: both are listed by their write time.
+        // Plain.zip carries no time in its name and the fifth a malformed time: both are listed by their write time.
+        // A dot in the story's name stays in the row.
         string[] names = ["Lighthouse as of 2026-12-01 14(h) 05.zip", "Harbor as of 2026-11-20 22(h) 15.zip", "Plain.zip", "Lighthouse as of 2026-12-03 09(h) 30.zip", "Harbor as of 2026-13-01 25(h) 05.zip", "Dr. Jekyll as of 2026-11-30 12(h) 00.zip"];
         foreach (string name in names)
         {
