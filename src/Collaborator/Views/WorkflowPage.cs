@@ -1,72 +1,55 @@
-using Microsoft.UI.Text;
 using Microsoft.UI.Xaml;
-using Microsoft.UI.Xaml.Automation;
 using Microsoft.UI.Xaml.Controls;
-using Microsoft.UI.Xaml.Data;
-using Uno.UI.Helpers;
+using Microsoft.UI.Xaml.Markup;
+using StoryCADLib.Collaborator.ViewModels;
+using StoryCADLib.Services.Logging;
 
-namespace StoryCADLib.Collaborator.Views
+namespace StoryCADLib.Collaborator.Views;
+
+/// <summary>
+/// Workflow status panel.
+/// Shows a collapsible status header row and a step-by-step list.
+/// The header text and all step display data are driven by the ViewModel.
+/// </summary>
+public sealed partial class WorkflowPage : Page
 {
-    public sealed partial class WorkflowPage : Page
+    public WorkflowPage()
     {
-        // Template for one message in the conversation: an optional sender label above a rounded bubble.
-        private static DataTemplate CreateChatMessageTemplate()
-        {
-            // The factory runs once per realized item, so every message gets its own element tree
-            // and no controls are shared between items.
-            return MarkupHelper.CreateDataTemplate(null, (_, _) => BuildChatMessage());
-        }
+        // Must run before any named element from the XAML is touched, or those fields are still
+        // null.
+        this.InitializeComponent();
+    }
 
-        private static UIElement BuildChatMessage()
-        {
-            var panel = new StackPanel
-            {
-                Margin = new Thickness(0, 4, 0, 4),
-                HorizontalAlignment = HorizontalAlignment.Stretch
-            };
-            // Screen readers announce the message text as the item's name, so the bubble reads as
-            // its content rather than as a generic panel.
-            panel.SetBinding(AutomationProperties.NameProperty, new Binding
-            {
-                Path = new PropertyPath("Text"),
-                Mode = BindingMode.OneWay
-            });
+    /// <summary>
+    /// Builds the status template: an expander whose header shows the
+    /// status text and whose content lists the workflow steps.
+    /// </summary>
+    private static DataTemplate CreateStatusTemplate()
+    {
+        // The default namespace must be declared because XamlReader.Load parses this string
+        // standalone; without it Expander, TextBlock and ItemsControl cannot be resolved and
+        // loading throws.
+        const string xaml =
+            "<DataTemplate xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\">" +
+            "<Expander Margin=\"0,4,0,4\" HorizontalAlignment=\"Stretch\" HorizontalContentAlignment=\"Stretch\" IsExpanded=\"False\"" +
+            " AutomationProperties.Name=\"{Binding StatusHeader, Mode=OneWay}\">" +
+            "<Expander.Header>" +
+            "<TextBlock FontSize=\"11\" TextTrimming=\"CharacterEllipsis\" Text=\"{Binding StatusHeader}\"" +
+            " Foreground=\"{ThemeResource TextFillColorSecondaryBrush}\"/>" +
+            "</Expander.Header>" +
+            "<ItemsControl ItemsSource=\"{Binding Steps}\">" +
+            "<ItemsControl.ItemTemplate>" +
+            "<DataTemplate>" +
+            "<TextBlock FontSize=\"11\" TextWrapping=\"Wrap\" Margin=\"0,1\" Text=\"{Binding}\"" +
+            " Foreground=\"{ThemeResource TextFillColorSecondaryBrush}\"/>" +
+            "</DataTemplate>" +
+            "</ItemsControl.ItemTemplate>" +
+            "</ItemsControl>" +
+            "</Expander>" +
+            "</DataTemplate>";
 
-            var senderText = new TextBlock
-            {
-                FontWeight = FontWeights.SemiBold,
-                FontSize = 11,
-                Opacity = 0.7
-            };
-            senderText.SetBinding(TextBlock.TextProperty, new Binding { Path = new PropertyPath("Sender") });
-            // The bound visibility controls whether the label takes up any space. When it is
-            // collapsed, the bubble sits directly under the previous message.
-            senderText.SetBinding(UIElement.VisibilityProperty, new Binding { Path = new PropertyPath("SenderVisibility") });
-            // Only the sender label follows BubbleAlignment. The bubble below always stretches
-            // across the full width.
-            senderText.SetBinding(FrameworkElement.HorizontalAlignmentProperty, new Binding { Path = new PropertyPath("BubbleAlignment") });
-            panel.Children.Add(senderText);
-
-            var messageText = new TextBlock
-            {
-                TextWrapping = TextWrapping.Wrap
-            };
-            messageText.SetBinding(TextBlock.TextProperty, new Binding { Path = new PropertyPath("Text") });
-            messageText.SetBinding(TextBlock.ForegroundProperty, new Binding { Path = new PropertyPath("TextBrush") });
-
-            var bubble = new Border
-            {
-                CornerRadius = new CornerRadius(12),
-                Padding = new Thickness(12, 8, 12, 8),
-                Margin = new Thickness(0, 2, 0, 0),
-                HorizontalAlignment = HorizontalAlignment.Stretch,
-                Child = messageText
-            };
-            // The message data supplies both the background and the text colour.
-            bubble.SetBinding(Border.BackgroundProperty, new Binding { Path = new PropertyPath("BackgroundBrush") });
-            panel.Children.Add(bubble);
-
-            return panel;
-        }
+        // Parsed on every call, so each caller gets a fresh template; malformed markup surfaces
+        // here as an exception rather than at build time.
+        return (DataTemplate)XamlReader.Load(xaml);
     }
 }
