@@ -10,13 +10,13 @@ namespace StoryCADLib.Collaborator.Views;
 
 public sealed partial class WorkflowPage : Page
 {
-    private sealed partial class qc
+    private sealed partial class InterviewParts
     {
         internal void ConfigureAcceptAllButton(Button button)
         {
             // When the command lookup fails, Command stays unset; IsEnabled is still bound below,
             // so the button's enabled state tracks HasPendingUpdates either way.
-            if (TryGetInstance_xBind_18(__that, out var command))
+            if (TryGetAcceptAllCommand(Page, out var command))
             {
                 button.Command = command as ICommand;
             }
@@ -28,7 +28,7 @@ public sealed partial class WorkflowPage : Page
 
         internal void ConfigureSaveInterviewButton(Button button)
         {
-            if (TryGetInstance_xBind_20(__that, out var command))
+            if (TryGetSaveInterviewCommand(Page, out var command))
             {
                 button.Command = command as ICommand;
             }
@@ -54,16 +54,16 @@ public sealed partial class WorkflowPage : Page
             inputBox.Name = "InputTextBox";
             // The page field is assigned here because setting Name alone does not populate it;
             // code using InputTextBox needs this call to have run first.
-            __that.InputTextBox = inputBox;
+            Page.InputTextBox = inputBox;
             Grid.SetRow(inputBox, 1);
             inputBox.SetBinding(Control.IsEnabledProperty, ViewModelBinding("CanSend", BindingMode.OneWay));
             inputBox.SetBinding(AutoSuggestBox.PlaceholderTextProperty, ViewModelBinding("ChatPlaceholder", BindingMode.OneWay));
             inputBox.SetBinding(AutoSuggestBox.TextProperty, ViewModelBinding("InputText", BindingMode.TwoWay));
-            // The handlers get a weak reference from foj rather than a strong one, so the input
-            // box's events do not keep that object alive.
-            var querySubmittedHandler = new __WorkflowPage_d3487dc0d432a851e22707bce451b8bc.__PagΞ0_GriΞ1_GriΞ1_AutSugBox_QueSub_QuerySubmitted_Handler(((IWeakReferenceProvider)foj).WeakReference);
+            // The handlers get a weak reference to the page rather than a strong one, so the input
+            // box's events do not keep the page alive.
+            var querySubmittedHandler = new InputBoxHandlers.QuerySubmittedHandler(((IWeakReferenceProvider)Page).WeakReference);
             inputBox.QuerySubmitted += querySubmittedHandler.Invoke;
-            var loadedHandler = new __WorkflowPage_d3487dc0d432a851e22707bce451b8bc.__PagΞ0_GriΞ1_GriΞ1_AutSugBox_Loa_Loaded_Handler(((IWeakReferenceProvider)foj).WeakReference);
+            var loadedHandler = new InputBoxHandlers.LoadedHandler(((IWeakReferenceProvider)Page).WeakReference);
             inputBox.Loaded += loadedHandler.Invoke;
             AutomationProperties.SetAutomationId(inputBox, "InputSearchBox");
             AutomationProperties.SetName(inputBox, "Message");
@@ -72,7 +72,7 @@ public sealed partial class WorkflowPage : Page
         internal void ConfigureResponseProgressBar(ProgressBar progressBar)
         {
             progressBar.Name = "ResponseProgressBar";
-            __that.ResponseProgressBar = progressBar;
+            Page.ResponseProgressBar = progressBar;
             Grid.SetColumn(progressBar, 0);
             Grid.SetColumnSpan(progressBar, 2);
             // TwoWay here means a Visibility change made on the control is written back to
@@ -85,14 +85,14 @@ public sealed partial class WorkflowPage : Page
         /// "ViewModel.CanSend", so the binding follows a replaced ViewModel instance.
         /// </summary>
         private Binding ViewModelBinding(string property, BindingMode mode) =>
-            new Binding { Source = __that, Path = new PropertyPath("ViewModel." + property), Mode = mode };
+            new Binding { Source = Page, Path = new PropertyPath("ViewModel." + property), Mode = mode };
 
         private object? FindResource(string key)
         {
             // Page resources are searched before application resources, so a key defined on the
             // page overrides an application-wide one; a key found in neither yields null, and the
             // "as" casts at the call sites then leave Style or ItemTemplateSelector null.
-            if (__that.Resources.TryGetValue(key, out var value))
+            if (Page.Resources.TryGetValue(key, out var value))
             {
                 return value;
             }

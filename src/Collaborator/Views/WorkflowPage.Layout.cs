@@ -22,16 +22,16 @@ public sealed partial class WorkflowPage : Page
 
     private void InitializeComponent()
     {
-        var q = new qc { __that = this, foj = this };
+        var parts = new InterviewParts { Page = this };
         Resources["ChatTemplateSelector"] = new ChatTemplateSelector();
 
         // Left: the conversation, then the progress bar over the input box.
         var conversation = new ListView();
-        q.ConfigureConversationList(conversation);
+        parts.ConfigureConversationList(conversation);
         var progressBar = new ProgressBar { IsIndeterminate = true };
-        q.ConfigureResponseProgressBar(progressBar);
+        parts.ConfigureResponseProgressBar(progressBar);
         var inputBox = new AutoSuggestBox { QueryIcon = new SymbolIcon(Symbol.Send) };
-        q.ConfigureInputTextBox(inputBox);
+        parts.ConfigureInputTextBox(inputBox);
         var input = NewGrid(2, progressBar, inputBox);
         input.ColumnDefinitions.Add(new ColumnDefinition());
         input.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
@@ -80,11 +80,11 @@ public sealed partial class WorkflowPage : Page
         ConfigureReviewPanel(reviewPanel);
 
         var acceptAll = new Button { Content = "Accept All" };
-        q.ConfigureAcceptAllButton(acceptAll);
+        parts.ConfigureAcceptAllButton(acceptAll);
         var save = new Button { Content = "Save Interview" };
-        q.ConfigureSaveInterviewButton(save);
+        parts.ConfigureSaveInterviewButton(save);
         var interview = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 8, Margin = new Thickness(0, 8, 0, 0), Children = { acceptAll, save } };
-        q.ConfigureInterviewControls(interview);
+        parts.ConfigureInterviewControls(interview);
         Grid.SetRow(interview, 3);
         var right = NewGrid(4, header, reviewBorder, pendingBorder, reviewPanel, interview);
         right.RowDefinitions[1].Height = new GridLength(1, GridUnitType.Star);
@@ -118,15 +118,15 @@ public sealed partial class WorkflowPage : Page
 
     private void SkipItemButton_Click(object sender, RoutedEventArgs e) => ViewModel.Skip((ProposedUpdate)((FrameworkElement)sender).DataContext);
 
-    private static bool TryGetInstance_xBind_10(WorkflowPage page, out object instance) => TryGetCommand(page.ViewModel?.AcceptCurrentCommand, out instance);
+    private static bool TryGetAcceptCurrentCommand(WorkflowPage page, out object instance) => TryGetCommand(page.ViewModel?.AcceptCurrentCommand, out instance);
 
-    private static bool TryGetInstance_xBind_12(WorkflowPage page, out object instance) => TryGetCommand(page.ViewModel?.SkipCurrentCommand, out instance);
+    private static bool TryGetSkipCurrentCommand(WorkflowPage page, out object instance) => TryGetCommand(page.ViewModel?.SkipCurrentCommand, out instance);
 
-    private static bool TryGetInstance_xBind_14(WorkflowPage page, out object instance) => TryGetCommand(page.ViewModel?.AcceptRemainingCommand, out instance);
+    private static bool TryGetAcceptRemainingCommand(WorkflowPage page, out object instance) => TryGetCommand(page.ViewModel?.AcceptRemainingCommand, out instance);
 
-    private static bool TryGetInstance_xBind_18(WorkflowPage page, out object instance) => TryGetCommand(page.ViewModel?.AcceptAllCommand, out instance);
+    private static bool TryGetAcceptAllCommand(WorkflowPage page, out object instance) => TryGetCommand(page.ViewModel?.AcceptAllCommand, out instance);
 
-    private static bool TryGetInstance_xBind_20(WorkflowPage page, out object instance) => TryGetCommand(page.ViewModel?.SaveInterviewCommand, out instance);
+    private static bool TryGetSaveInterviewCommand(WorkflowPage page, out object instance) => TryGetCommand(page.ViewModel?.SaveInterviewCommand, out instance);
 
     private static bool TryGetCommand(object command, out object instance)
     {
@@ -134,10 +134,9 @@ public sealed partial class WorkflowPage : Page
         return command is not null;
     }
 
-    private sealed partial class qc
+    private sealed partial class InterviewParts
     {
-        internal WorkflowPage __that;
-        internal object foj;
+        internal WorkflowPage Page;
     }
 
     /// <summary>
@@ -153,16 +152,16 @@ public sealed partial class WorkflowPage : Page
         protected override DataTemplate SelectTemplateCore(object item, DependencyObject container) => SelectTemplateCore(item);
     }
 
-    private static class __WorkflowPage_d3487dc0d432a851e22707bce451b8bc
+    private static class InputBoxHandlers
     {
-        internal sealed class __PagΞ0_GriΞ1_GriΞ1_AutSugBox_QueSub_QuerySubmitted_Handler(ManagedWeakReference owner)
+        internal sealed class QuerySubmittedHandler(ManagedWeakReference owner)
         {
             // Enter in the input box sends the message.
             public void Invoke(AutoSuggestBox sender, AutoSuggestBoxQuerySubmittedEventArgs args) =>
                 _ = (owner.Target as WorkflowPage)?.ViewModel.SendMessage();
         }
 
-        internal sealed class __PagΞ0_GriΞ1_GriΞ1_AutSugBox_Loa_Loaded_Handler(ManagedWeakReference owner)
+        internal sealed class LoadedHandler(ManagedWeakReference owner)
         {
             // The input box takes the focus when the page opens.
             public void Invoke(object sender, RoutedEventArgs args) =>

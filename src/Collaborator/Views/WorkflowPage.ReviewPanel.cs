@@ -113,7 +113,7 @@ public sealed partial class WorkflowPage : Page
         _acceptButton = button;
         // Accept, Skip and Accept Remaining are all enabled by the same IsInReviewMode flag, so
         // they switch on and off together.
-        SetCommandWhenLoaded(button, () => TryGetInstance_xBind_10(this, out var command) ? command : null);
+        SetCommandWhenLoaded(button, () => TryGetAcceptCurrentCommand(this, out var command) ? command : null);
         BindToViewModel(button, Control.IsEnabledProperty, "ViewModel.IsInReviewMode");
         ApplyThemeResource(button, FrameworkElement.StyleProperty, "AccentButtonStyle");
         // Automation ids give UI automation a stable name for each button; changing them breaks
@@ -124,7 +124,7 @@ public sealed partial class WorkflowPage : Page
     private void ConfigureSkipButton(Button button)
     {
         _skipButton = button;
-        SetCommandWhenLoaded(button, () => TryGetInstance_xBind_12(this, out var command) ? command : null);
+        SetCommandWhenLoaded(button, () => TryGetSkipCurrentCommand(this, out var command) ? command : null);
         BindToViewModel(button, Control.IsEnabledProperty, "ViewModel.IsInReviewMode");
         AutomationProperties.SetAutomationId(button, "WorkflowSkipButton");
     }
@@ -132,7 +132,7 @@ public sealed partial class WorkflowPage : Page
     private void ConfigureAcceptRemainingButton(Button button)
     {
         _acceptRemainingButton = button;
-        SetCommandWhenLoaded(button, () => TryGetInstance_xBind_14(this, out var command) ? command : null);
+        SetCommandWhenLoaded(button, () => TryGetAcceptRemainingCommand(this, out var command) ? command : null);
         BindToViewModel(button, Control.IsEnabledProperty, "ViewModel.IsInReviewMode");
         AutomationProperties.SetAutomationId(button, "WorkflowAcceptRemainingButton");
         // The tooltip promises that fields which already hold the writer's text are left alone;
