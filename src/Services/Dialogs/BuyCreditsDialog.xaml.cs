@@ -13,7 +13,7 @@ using StoryCADLib.ViewModels.Store;
 
 namespace StoryCADLib.Services.Dialogs;
 /// <summary>
-/// Scene 007 dialog: buy a credit pack (Resolution §3.b.2). A pack picker,
+/// Dialog to buy a credit pack. A pack picker,
 /// a busy indicator while the store is contacted, and a status line bound to
 /// <see cref="BuyCreditsDialogViewModel"/>.
 /// </summary>
