@@ -52,7 +52,7 @@ public sealed partial class FileOpenMenuPage : Page
         {
             if (!string.IsNullOrWhiteSpace(file) && File.Exists(file))
             {
-                StackPanel grid = new()
+                StackPanel row = new()
                 {
                     Orientation = Orientation.Vertical,
                     // Cap the row width to this frame so the TextTrimming ellipsis appears if the
@@ -62,7 +62,7 @@ public sealed partial class FileOpenMenuPage : Page
                 };
                 // The row shows only the file name, so the full path goes in the tooltip to tell
                 // apart same-named outlines in different folders.
-                ToolTipService.SetToolTip(grid, file);
+                ToolTipService.SetToolTip(row, file);
 
                 TextBlock filenameText = new()
                 {
@@ -71,7 +71,7 @@ public sealed partial class FileOpenMenuPage : Page
                     TextWrapping = TextWrapping.Wrap,
                     TextTrimming = TextTrimming.CharacterEllipsis,
                 };
-                grid.Children.Add(filenameText);
+                row.Children.Add(filenameText);
 
                 TextBlock lastedittimeText = new()
                 {
@@ -81,9 +81,9 @@ public sealed partial class FileOpenMenuPage : Page
                     TextTrimming = TextTrimming.CharacterEllipsis,
                     VerticalAlignment = VerticalAlignment.Center,
                 };
-                grid.Children.Add(lastedittimeText);
+                row.Children.Add(lastedittimeText);
 
-                FileOpenVM.RecentsUI.Add(grid);
+                FileOpenVM.RecentsUI.Add(row);
             }
         }
         // One directory enumeration gives both the total backup count and the listed backups.
@@ -130,12 +130,12 @@ public sealed partial class FileOpenMenuPage : Page
             // Prefer the filename's embedded timestamp ("... as of yyyy-MM-dd HH(h) mm"); fall back
             // to the file's write time when the name carries none.
             DateTime displayTime = FileOpenVM.ParseBackupTimestamp(backup) ?? File.GetLastWriteTime(backup);
-            StackPanel grid = new()
+            StackPanel row = new()
             {
                 Orientation = Orientation.Vertical,
                 MaxWidth = Math.Max(320d, (this.XamlRoot?.Size.Width ?? 1000d) - 64d),
             };
-            ToolTipService.SetToolTip(grid, backup);
+            ToolTipService.SetToolTip(row, backup);
 
             TextBlock filenameText = new()
             {
@@ -144,8 +144,8 @@ public sealed partial class FileOpenMenuPage : Page
                 TextWrapping = TextWrapping.Wrap,
                 TextTrimming = TextTrimming.CharacterEllipsis,
             };
-            grid.Children.Add(filenameText);
-            FileOpenVM.BackupUI.Add(grid);
+            row.Children.Add(filenameText);
+            FileOpenVM.BackupUI.Add(row);
         }
         ILogService fileOpenLog = Ioc.Default.GetRequiredService<ILogService>();
         // Reports listed recents, listed and total backups, and build time in milliseconds.
