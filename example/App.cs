@@ -121,7 +121,8 @@ public class App(string firstPage) : Application
             case "NarrativeTool": await ShowDialog(new NarrativeTool(), "Narrative Editor"); break;
             case "ElementPicker" or "ElementPickerScene" or "Workflow":
                 picker.ForcedType = name == "ElementPickerScene" ? StoryItemType.Scene : null;
-                // The view model is shared: an earlier dialog's choice must not stand for this one's.
+                // The view model is shared: an earlier dialog's type and element must not stand for this one's.
+                picker.SelectedType = null;
                 picker.SelectedElement = null;
                 if (await ShowDialog(new ElementPicker(), "Choose an element", "OK", () => Task.FromResult(true))
                     && name == "Workflow" && picker.SelectedElement is not null)

@@ -32,6 +32,35 @@ public class WorkflowTests
         typeof(AutoSuggestBox).GetMethod("SubmitSearch", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(input, [null]);
     }
 
+    // Opens the page through the example's own Open and waits for its dialog.
+    private static async Task<(Task Open, DependencyObject Dialog)> OpenInExample(string name)
+    {
+        Task open = (Task)typeof(App).GetMethod("Open", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(Application.Current, [name])!;
+        DependencyObject dialog = null;
+        for (int wait = 0; wait < 100 && dialog is null; wait++)
+        {
+            await Task.Delay(40);
+            dialog = VisualTreeHelper.GetOpenPopupsForXamlRoot(App.MainWindow.Content.XamlRoot).Select(popup => popup.Child)
+                .FirstOrDefault(child => child.Find<Button>().Any(button => button.Name == "PrimaryButton"));
+        }
+        return (open, dialog);
+    }
+
+    private static async Task PressOk((Task Open, DependencyObject Dialog) opened)
+    {
+        new ButtonAutomationPeer(opened.Dialog.Find<Button>().Single(button => button.Name == "PrimaryButton")).Invoke();
+        await opened.Open;
+    }
+
+    // Chooses the type as a user does, from the open drop-down, which realizes the box's items.
+    private static void Choose(DependencyObject dialog, int index)
+    {
+        ComboBox box = dialog.Find<ComboBox>()[0];
+        box.IsDropDownOpen = true;
+        box.SelectedIndex = index;
+        box.IsDropDownOpen = false;
+    }
+
     [Fact]
     public Task Workflow_SendsAMessageAndAcceptsOrSkipsEachProposal() => UnoHost.Run(async () =>
     {
@@ -89,18 +118,22 @@ public class WorkflowTests
         Ioc.Default.GetRequiredService<ElementPickerVM>().SelectedElement = UnoHost.NewStory().StoryElements[3];
         ContentControl host = (ContentControl)typeof(App).GetField("_host", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(Application.Current)!;
         host.Content = null;
-        Task open = (Task)typeof(App).GetMethod("Open", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(Application.Current, ["Workflow"])!;
-        Button ok = null;
-        for (int wait = 0; wait < 100 && ok is null; wait++)
-        {
-            await Task.Delay(40);
-            ok = VisualTreeHelper.GetOpenPopupsForXamlRoot(App.MainWindow.Content.XamlRoot).SelectMany(popup => popup.Child.Find<Button>())
-                .FirstOrDefault(button => button.Name == "PrimaryButton");
-        }
         // OK with nothing chosen.
-        new ButtonAutomationPeer(ok).Invoke();
-        await open;
+        await PressOk(await OpenInExample("Workflow"));
         Assert.Null(host.Content);
+    });
+
+    [Fact]
+    public Task ElementPicker_ASecondPickerInARunListsTheTypeChosenInIt() => UnoHost.Run(async () =>
+    {
+        UnoHost.NewStory();
+        (Task Open, DependencyObject Dialog) first = await OpenInExample("ElementPicker");
+        Choose(first.Dialog, 2);
+        await PressOk(first);
+        (Task Open, DependencyObject Dialog) second = await OpenInExample("Workflow");
+        Choose(second.Dialog, 1);
+        Assert.Equal(["Mara", "Tobias"], second.Dialog.Find<ListView>()[0].Items.Cast<StoryElement>().Select(element => element.Name));
+        await PressOk(second);
     });
 
     [Fact]
